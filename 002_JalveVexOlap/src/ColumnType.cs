@@ -1,0 +1,8 @@
+namespace JalveVex.Olap
+{
+	// SKELETON: the Grid helper writes this enum.
+	public enum ColumnType
+	{
+		Fact
+	}
+}
