@@ -104,7 +104,7 @@ namespace JalveVex.Olap.Windows.Forms
 					Rectangle rectBounds = new Rectangle(Location.X, Location.Y, Size.Width, Size.Height);
 					if(ShiftBack != null)
 					{
-						Direction shiftDirection = (ShiftBack.Orientation == Orientation.Vertical ? Direction.LeftUpBack : Direction.Up);
+						Direction shiftDirection = (ShiftBack.Orientation == Orientation.Vertical ? Direction.BottomUp : Direction.RightToLeft);
 						painter.DrawShiftIcon(graphics, rectBounds, shiftDirection);
 					}
 					else
@@ -1443,7 +1443,7 @@ namespace JalveVex.Olap.Windows.Forms
 				return;
 			}
 
-			this.factsTableBounds = grid.GetFactsTableBounds();
+			this.factsTableBounds = Grid.GetFactsTableBounds();
 
 			PlaceAll();
 
@@ -1499,7 +1499,7 @@ namespace JalveVex.Olap.Windows.Forms
 				noActualRect = new Rectangle(noActualRect.X + TableRectangle.X + 1, 
 					noActualRect.Y + TableRectangle.Y + 1,
 					noActualRect.Width - 2,
-					grid.RowHeight * 3 - 2);
+					Grid.RowHeight * 3 - 2);
 				g.FillRectangle(Brushes.White, noActualRect);
 				string message = Localization.Language.CurrentLanguage.GetString("DataCubeGrid", "Calculation", "Calculation");
 				g.DrawString(message, new Font("Arial", 12, FontStyle.Bold), Brushes.Black, noActualRect.X, noActualRect.Y);

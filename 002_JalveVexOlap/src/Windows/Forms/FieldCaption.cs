@@ -176,8 +176,8 @@ namespace JalveVex.Olap.Windows.Forms {
 		}
 
 		private void SortButton_DrawContent(object sender, Button.DrawContentEventArgs e) {
-			// Only the None order shows a down arrow; every other order shows up.
-			Direction direction = this.Field.SortOrder == SortOrder.None ? Direction.Down : Direction.Up;
+			// Only the Ascending order shows a down arrow; Descending shows up.
+			Direction direction = this.Field.SortOrder == SortOrder.Ascending ? Direction.TopDown : Direction.BottomUp;
 			e.Painter.DrawSortIcon(e.Graphics, e.Region, sortButton.State != System.Windows.Forms.ButtonState.Inactive, direction);
 		}
 
@@ -189,7 +189,7 @@ namespace JalveVex.Olap.Windows.Forms {
 		private void SortButton_Click(object sender, EventArgs e) {	
 			// The button toggles by casting 1 or 0 to SortOrder, so it relies on the numeric
 			// values of the enum members rather than naming them.
-			SortOrder sortOrder = (SortOrder)(this.Field.SortOrder == SortOrder.None ? 1 : 0);
+			SortOrder sortOrder = (SortOrder)(this.Field.SortOrder == SortOrder.Ascending ? 1 : 0);
 			SetSortOrder(sortOrder);
 		}
 

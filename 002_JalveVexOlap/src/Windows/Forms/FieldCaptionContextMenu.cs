@@ -79,10 +79,10 @@ namespace JalveVex.Olap.Windows.Forms {
         private void Update(){
             Field field = this.FieldCaption.Field;
             // Ascending is offered only when the order is Descending and Descending only when it
-            // is None, so the menu steps None, Descending, Ascending; both stay disabled when the
+            // is Ascending, so the menu offers the other order; both stay disabled when the
             // sort button is inactive.
             ascent.Enabled = field.SortOrder == SortOrder.Descending && this.FieldCaption.EnableSortButton;
-            descent.Enabled = field.SortOrder == SortOrder.None && this.FieldCaption.EnableSortButton;
+            descent.Enabled = field.SortOrder == SortOrder.Ascending && this.FieldCaption.EnableSortButton;
             collapse.Enabled = dataCubeGrid.CanSetCollapse(field);
             expand.Enabled = dataCubeGrid.CanSetCollapse(field);
             // A move is offered only when the grid permits it and the field is not already in the

@@ -3,7 +3,7 @@ namespace JalveVex.Olap.Windows.Forms {
     using System.Drawing;
     using System.ComponentModel;
     using System.Windows.Forms;
-    using JalveVex.Olap.OlapEngine;
+    using JalveVex.Olap;
     using JalveVex.Olap.Localization;
     
 internal class FieldsCollectionControl : System.Windows.Forms.UserControl {
