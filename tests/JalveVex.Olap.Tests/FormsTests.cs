@@ -1,0 +1,229 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using JalveVex.Olap;
+using JalveVex.Olap.Example;
+using JalveVex.Olap.Windows.Forms;
+using Xunit;
+
+namespace JalveVex.Olap.Tests
+{
+	public class FormsTests
+	{
+		private static Control Find( Control parent, string name )
+		{
+			return parent.Controls.Find( name, true )[ 0 ];
+		}
+
+		/// <summary>Y = [Group, Name], one fact; the values 1, 2, 4, 8 keep every total distinct.</summary>
+		private static DataCube CreateCube()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add( "Group", typeof( string ) );
+			table.Columns.Add( "Name", typeof( string ) );
+			table.Columns.Add( "Value", typeof( double ) );
+			table.Rows.Add( new object[] { "g1", "b", 1.0 } );
+			table.Rows.Add( new object[] { "g1", "a", 2.0 } );
+			table.Rows.Add( new object[] { "g2", "c", 4.0 } );
+			table.Rows.Add( new object[] { "g2", "a", 8.0 } );
+			DataCube cube = new DataCube();
+			cube.YDimensions.Add( new Field( "Group", "Group" ) );
+			cube.YDimensions.Add( new Field( "Name", "Name" ) );
+			cube.Facts.Add( new Field( "Value", "Value" ) );
+			cube.DataSource = table;
+			return cube;
+		}
+
+		private static double GrandTotal( DataCube cube )
+		{
+			return cube.PivotTable.GetFactValue( cube.PivotTable.YRoot, cube.PivotTable.XRoot, cube.Facts[ 0 ] );
+		}
+
+		[Fact]
+		public void ExampleFormOpensWithItsPivot()
+		{
+			using ( ExampleForm form = new ExampleForm() )
+			{
+				form.Show();
+				Application.DoEvents();
+				DataCube cube = form.Grid.Source;
+				Assert.Equal( 2, cube.XDimensions.Count );
+				Assert.Equal( 2, cube.YDimensions.Count );
+				Assert.Equal( 2, cube.Facts.Count );
+				Assert.Equal( 1, cube.InactiveFields.Count );
+				double amount = 0;
+				foreach ( DataRow row in ( (DataTable) cube.DataSource ).Rows )
+				{
+					amount += (double) row[ "Amount" ];
+				}
+				Assert.Equal( amount, GrandTotal( cube ) );
+
+				using ( Bitmap bitmap = new Bitmap( form.ClientSize.Width, form.ClientSize.Height ) )
+				{
+					form.DrawToBitmap( bitmap, new Rectangle( Point.Empty, bitmap.Size ) );
+				}
+			}
+		}
+
+		[Fact]
+		public void MovesFollowTheRulesFromTheMenuAndByCall()
+		{
+			DataCube cube = CreateCube();
+			Field group = cube.YDimensions[ 0 ];
+			Field name = cube.YDimensions[ 1 ];
+			Field value = cube.Facts[ 0 ];
+			Field dimensionOnly = new Field( "D", "Group" );
+			dimensionOnly.FieldType = FieldType.DimensionOnly;
+			cube.InactiveFields.Add( dimensionOnly );
+			using ( DataCubeGrid grid = new DataCubeGrid() )
+			{
+				grid.Source = cube;
+				// The only fact stays a fact; a dimension-only field never becomes one.
+				Assert.False( grid.CanMoveToXDimension( value ) );
+				Assert.False( grid.CanMoveToIgnore( value ) );
+				Assert.False( grid.CanMoveToFact( dimensionOnly ) );
+				Assert.True( grid.CanMoveToXDimension( dimensionOnly ) );
+
+				FieldCaptionContextMenu menu = new FieldCaptionContextMenu( grid );
+				menu.FieldCaption = new FieldCaption( grid, group );
+				MenuItem moveToRows = menu.MenuItems[ 9 ], moveToColumns = menu.MenuItems[ 10 ];
+				Assert.False( moveToRows.Enabled );
+				moveToColumns.PerformClick();
+				Assert.Same( group, cube.XDimensions[ 0 ] );
+				Assert.Same( name, cube.YDimensions[ 0 ] );
+				Assert.Equal( 15.0, GrandTotal( cube ) );
+
+				// The last dimension may not leave while the other axis has none.
+				grid.MoveToOther( new FieldCaption( grid, group ), 0 );
+				Assert.Same( group, cube.InactiveFields[ 0 ] );
+				Assert.False( grid.CanMoveToIgnore( name ) );
+				Assert.False( grid.CanMoveToFact( name ) );
+				Assert.Throws<InvalidOperationException>( () => grid.MoveToOther( new FieldCaption( grid, name ), 0 ) );
+				grid.MoveToXDimension( new FieldCaption( grid, dimensionOnly ), 0 );
+				Assert.True( grid.CanMoveToIgnore( name ) );
+			}
+		}
+
+		[Fact]
+		public void SortButtonTogglesTheOrder()
+		{
+			DataCube cube = CreateCube();
+			Field group = cube.YDimensions[ 0 ];
+			using ( DataCubeGrid grid = new DataCubeGrid() )
+			{
+				grid.Source = cube;
+				FieldCaption caption = new FieldCaption( grid, group );
+				caption.Size = new Size( 120, 20 );
+				FieldCaptionContextMenu menu = new FieldCaptionContextMenu( grid );
+				// The filter button sits rightmost (x 104..117), the sort button left of it.
+				Point sortButton = new Point( 90, 8 );
+
+				caption.OnClick( sortButton );
+				Assert.Equal( SortOrder.Descending, group.SortOrder );
+				Assert.Equal( "g2", cube.PivotTable.YRoot.ChildItems[ 0 ].Value );
+				menu.FieldCaption = caption;
+				Assert.True( menu.MenuItems[ 0 ].Enabled );
+				Assert.False( menu.MenuItems[ 1 ].Enabled );
+
+				caption.OnClick( sortButton );
+				Assert.Equal( SortOrder.Ascending, group.SortOrder );
+				Assert.Equal( "g1", cube.PivotTable.YRoot.ChildItems[ 0 ].Value );
+				menu.FieldCaption = caption;
+				Assert.False( menu.MenuItems[ 0 ].Enabled );
+				Assert.True( menu.MenuItems[ 1 ].Enabled );
+			}
+		}
+
+		[Fact]
+		public void FilterDialogFiltersOutTheUncheckedValues()
+		{
+			DataCube cube = CreateCube();
+			Field name = cube.YDimensions[ 1 ];
+			FieldItem g1 = cube.PivotTable.YRoot.ChildItems[ 0 ];
+			g1.Collapsed = true;
+			using ( FilterDialog dialog = new FilterDialog() )
+			{
+				// The dialog is modal: each pass reads the list, changes one check and accepts.
+				CheckedListBox list = (CheckedListBox) Find( dialog, "valuesListBox" );
+				string items = null;
+				bool[] shownChecked = null;
+				bool check = false;
+				dialog.Shown += delegate
+				{
+					items = String.Join( ",", new string[] { (string) list.Items[ 0 ], (string) list.Items[ 1 ], (string) list.Items[ 2 ] } );
+					shownChecked = new bool[] { list.GetItemChecked( 0 ), list.GetItemChecked( 1 ), list.GetItemChecked( 2 ) };
+					list.SetItemChecked( 1, check );
+					( (System.Windows.Forms.Button) Find( dialog, "okButton" ) ).PerformClick();
+				};
+				dialog.Show( cube.GetDataSite(), name, cube );
+				Assert.Equal( "b,a,c", items );
+				Assert.IsType<Filter>( name.Filter );
+				Assert.Equal( 5.0, GrandTotal( cube ) );
+				Assert.True( cube.PivotTable.YRoot.ChildItems[ 0 ].Collapsed );
+
+				check = true;
+				dialog.Show( cube.GetDataSite(), name, cube );
+				Assert.Equal( new bool[] { true, false, true }, shownChecked );
+				Assert.Same( EmptyFilter.Filter, name.Filter );
+				Assert.Equal( 15.0, GrandTotal( cube ) );
+			}
+		}
+
+		[Fact]
+		public void AutoFormatOffersThePredefinedSheets()
+		{
+			StyleSheet[] styles = StyleSheet.GetStyles();
+			Assert.True( styles.Length >= 3 );
+			foreach ( StyleSheet style in styles )
+			{
+				Assert.NotEqual( "", style.Name );
+				Assert.NotEqual( Color.White, style.FieldCaptionStyle.BackColor );
+			}
+			using ( AutoFormatDialog dialog = new AutoFormatDialog() )
+			{
+				Assert.Equal( styles[ 0 ].Name, dialog.StyleSheet.Name );
+			}
+		}
+
+		[Fact]
+		public void FieldEditorWritesTheFieldAndReportsChanges()
+		{
+			Field a = new Field( "A", "a" );
+			Field b = new Field( "B", "b" );
+			int changes = 0;
+			using ( FieldEditorControl editor = new FieldEditorControl() )
+			{
+				editor.PropertyChanged += delegate { changes++; };
+				Assert.False( editor.Enabled );
+
+				editor.Field = a;
+				Assert.True( editor.Enabled );
+				Assert.Equal( "A", Find( editor, "captionTextBox" ).Text );
+
+				// Lists write at once; typed text waits for UpdateField or the next field.
+				( (ComboBox) Find( editor, "aggregateComboBox" ) ).SelectedIndex = 1;
+				Assert.IsType<AggregateFunctionFactory.Count>( a.Aggregate );
+				Assert.Equal( 1, changes );
+				Find( editor, "captionTextBox" ).Text = "A2";
+				Assert.Equal( "A", a.Caption );
+				editor.UpdateField();
+				Assert.Equal( "A2", a.Caption );
+				Assert.Equal( 2, changes );
+				editor.UpdateField();
+				Assert.Equal( 2, changes );
+
+				Find( editor, "expressionTextBox" ).Text = "a + 1";
+				editor.Field = b;
+				Assert.Equal( "a + 1", a.Expression );
+				Assert.Equal( "b", Find( editor, "expressionTextBox" ).Text );
+				Assert.Equal( "b", b.Expression );
+
+				editor.Field = null;
+				Assert.False( editor.Enabled );
+				Assert.Equal( "", Find( editor, "captionTextBox" ).Text );
+				Assert.Equal( "B", b.Caption );
+			}
+		}
+	}
+}
