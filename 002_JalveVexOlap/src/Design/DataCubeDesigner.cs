@@ -2,7 +2,9 @@ using System.ComponentModel.Design;
 
 namespace JalveVex.Olap.Design
 {
-	// SKELETON: the Design helper writes this class.
+	/// <summary>
+	/// The designer of <see cref="DataCube"/>: the standard component designer.
+	/// </summary>
 	public class DataCubeDesigner : ComponentDesigner
 	{
 	}

@@ -1,8 +1,24 @@
+using System.Collections;
+
 namespace JalveVex.Olap.Localization
 {
-	// SKELETON: the Localization helper writes this class.
-	public class LocalizationBindCollection
+	/// <summary>
+	/// The binds of one component, as the designer writes them for
+	/// <see cref="LocalizationProvider.SetLocalization"/>.
+	/// </summary>
+	public class LocalizationBindCollection : ReadOnlyCollectionBase
 	{
-		public LocalizationBindCollection( LocalizationProvider provider, LocalizationBind[] binds ) { }
+		#region Constructors
+
+		/// <summary>
+		/// Creates a collection of the binds. The provider is the one the binds are given to;
+		/// the collection does not keep it.
+		/// </summary>
+		public LocalizationBindCollection( LocalizationProvider provider, LocalizationBind[] binds )
+		{
+			InnerList.AddRange( binds );
+		}
+
+		#endregion
 	}
 }
