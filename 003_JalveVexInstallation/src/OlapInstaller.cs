@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Xml;
 using Microsoft.Win32;
-using JalveVex.CreateToolBox;
+using JalveVex.Installation;
 
 namespace JalveVex.Installation
 {
@@ -44,7 +44,7 @@ namespace JalveVex.Installation
 				// A flag other than "1" passes remove as true, so the library is taken out of the
 				// toolbox rather than left unregistered.
 				InstallToVS(false == installToVS, dllFolder);
-
+				WriteToMachineConfig(false, windowsFolder, dllFolder);
 			}
 			catch(Exception e)
 			{
@@ -56,7 +56,7 @@ namespace JalveVex.Installation
 		{
 			try
 			{
-
+				WriteToMachineConfig(true, windowsFolder, dllFolder);
 				InstallToVS(true, dllFolder);
 			}
 			catch(Exception e)
@@ -143,11 +143,11 @@ namespace JalveVex.Installation
 
 		private static void AddAssembly(XmlElement node, string assemblyName, bool remove)
 		{
-			foreach(XmlNode n in node.ChildNodes)
+			for (int i = node.ChildNodes.Count - 1; i >= 0; i--)
 			{
 				try
 				{
-					XmlElement el = n as XmlElement;
+					XmlElement el = node.ChildNodes[i] as XmlElement;
 					if (el != null)
 					{
 						string attr = el.GetAttribute("assembly");
