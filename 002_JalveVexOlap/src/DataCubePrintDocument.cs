@@ -66,8 +66,9 @@ using System.Drawing.Printing;
 
 		private bool HasMorePages() {
 			// Paging runs in row bands. OnPrintPage walks the column bands inside each row band
-			// before it moves RowShift.
-			return grid.RowShift < rowCount - 1;
+			// before it moves RowShift, so a ColumnShift past 0 means the band still has pages,
+			// even when it is the last row band.
+			return grid.ColumnShift != 0 || grid.RowShift < rowCount - 1;
 		}
 
 		private void SetVisible() {
