@@ -14,5 +14,12 @@ namespace JalveVex.Olap.Expressions
 		public ExpressionException( string message ) : base( message )
 		{
 		}
+
+		/// <summary>
+		/// Creates a new exception with the message and the exception that caused it.
+		/// </summary>
+		public ExpressionException( string message, Exception innerException ) : base( message, innerException )
+		{
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace JalveVex.Olap.Expressions
 {
 	/// <summary>
@@ -38,6 +40,24 @@ namespace JalveVex.Olap.Expressions
 			{
 				return arg2;
 			}
+		}
+
+		/// <summary>
+		/// Compares two operand values. Values of one type that orders itself (strings, dates,
+		/// numbers, booleans) are compared directly, strings by the current culture like the
+		/// dimension sort; any other pair is compared as doubles.
+		/// </summary>
+		/// <returns>Less than zero, zero or more than zero as the first value is less than, equal
+		/// to or greater than the second.</returns>
+		protected static int Compare( object o1, object o2 )
+		{
+			if ( o1 is IComparable && o2 != null && o1.GetType() == o2.GetType() )
+			{
+				return ( (IComparable)o1 ).CompareTo( o2 );
+			}
+			double d1 = (double)AtomExp.CastType( o1, typeof(double) );
+			double d2 = (double)AtomExp.CastType( o2, typeof(double) );
+			return d1.CompareTo( d2 );
 		}
 	}
 }
