@@ -107,7 +107,7 @@ namespace JalveVex.Olap
 		CellBorder factBorder = new CellBorder();
 
 		[ ExcludeDocumentation ]
-		public bool SmhouldSerializeFactBorder()
+		public bool ShouldSerializeFactBorder()
 		{
 			return !CellBorder.Black.Equals( factBorder );
 		}
