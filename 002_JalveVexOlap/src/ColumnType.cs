@@ -1,8 +1,13 @@
 namespace JalveVex.Olap
 {
-	// SKELETON: the Grid helper writes this enum.
+	/// <summary>
+	/// The kind of grid column that <see cref="Grid.GetField"/> looks for.
+	/// </summary>
 	public enum ColumnType
 	{
+		/// <summary>
+		/// A fact column.
+		/// </summary>
 		Fact
 	}
 }

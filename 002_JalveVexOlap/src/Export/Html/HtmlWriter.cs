@@ -94,7 +94,7 @@ namespace JalveVex.Olap.Export.Html {
         }
 
         private static string GetFont(Font font) {
-            string res = "";
+            string res = "font:";
             if (font.Bold) {
                 res += "bold ";
             }
