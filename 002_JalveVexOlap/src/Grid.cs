@@ -531,7 +531,7 @@ namespace JalveVex.Olap
 				{
 					int first = header.First * facts.Count;
 					int last = ( header.Last + 1 ) * facts.Count - 1;
-					if ( header.Level >= XDepth || last < FirstColumn || first > lastColumn )
+					if ( last < FirstColumn || first > lastColumn )
 					{
 						continue;
 					}
@@ -1035,8 +1035,9 @@ namespace JalveVex.Olap
 		/// </summary>
 		public Rectangle GetCellBounds( Cell cell )
 		{
-			ItemFinder finder = FindItem( cell );
-			return finder.Item != null ? finder.Bounds : new Plan( this ).GetGridCellBounds( cell );
+			Rectangle bounds;
+			FindItem( cell, out bounds );
+			return bounds;
 		}
 
 		/// <summary>
@@ -1044,22 +1045,29 @@ namespace JalveVex.Olap
 		/// </summary>
 		public FieldItem GetFieldItem( Cell cell )
 		{
-			return FindItem( cell ).Item;
+			Rectangle bounds;
+			return FindItem( cell, out bounds );
 		}
 
 		/// <summary>
-		/// Lays the item headers out again and finds the one over the grid position.
+		/// Lays the item headers out again and finds the one over the grid position, with its
+		/// bounds; without one the bounds are those of the position.
 		/// </summary>
-		private ItemFinder FindItem( Cell cell )
+		private FieldItem FindItem( Cell cell, out Rectangle bounds )
 		{
 			Plan plan = new Plan( this );
-			Rectangle bounds = plan.GetGridCellBounds( cell );
-			ItemFinder finder = new ItemFinder( bounds.Location );
-			if ( !bounds.IsEmpty )
+			bounds = plan.GetGridCellBounds( cell );
+			if ( bounds.IsEmpty )
 			{
-				plan.BuildHeaders( finder, Point.Empty );
+				return null;
 			}
-			return finder;
+			ItemFinder finder = new ItemFinder( bounds.Location );
+			plan.BuildHeaders( finder, Point.Empty );
+			if ( finder.Item != null )
+			{
+				bounds = finder.Bounds;
+			}
+			return finder.Item;
 		}
 
 		/// <summary>
