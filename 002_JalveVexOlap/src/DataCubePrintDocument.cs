@@ -66,9 +66,9 @@ using System.Drawing.Printing;
 
 		private bool HasMorePages() {
 			// Paging runs in row bands. OnPrintPage walks the column bands inside each row band
-			// before it moves RowShift, so a ColumnShift past 0 means the band still has pages,
-			// even when it is the last row band.
-			return grid.ColumnShift != 0 || grid.RowShift < rowCount - 1;
+			// before it moves RowShift, and moves it to rowCount only once the last row has been
+			// shown whole, so the last row band keeps its column bands.
+			return grid.RowShift < rowCount;
 		}
 
 		private void SetVisible() {
@@ -322,20 +322,29 @@ using System.Drawing.Printing;
 				e.MarginBounds.Location.Y)
 				);
 
-			// The next band starts at the last visible column, which may be partly cut off and so
-			// is printed again. Max forces at least one column of progress, so one very wide
-			// column cannot loop forever. Example: shift 0 with 5 visible columns gives 4. Min
-			// caps the shift at columnCount.
+			// The next band starts at the last visible column when the page cuts it off, so it is
+			// printed again, and after it when it is shown whole. Max forces at least one column
+			// of progress, so one very wide column cannot loop forever. Example: shift 0 with 5
+			// visible columns, the last cut off, gives 4. Min caps the shift at columnCount.
+			int columns = grid.GetVisibleColumnCount();
+			int width = 0;
+			for (int k = 0; k < columns; k++)
+				width += DataCube.Facts[(grid.ColumnShift + k) % DataCube.Facts.Count].Width;
+			if (width > grid.GetVisibleColumnsWidth())
+				columns--;
 			grid.ColumnShift = Math.Min(
-				Math.Max(grid.ColumnShift + grid.GetVisibleColumnCount() - 1, grid.ColumnShift + 1),
+				Math.Max(grid.ColumnShift + columns, grid.ColumnShift + 1),
 				columnCount);
 
 			// When the columns are used up, the column shift restarts at 0 and rows advance by the
 			// same rule.
 			if (grid.ColumnShift >= columnCount) {
 				grid.ColumnShift = 0;
+				int rows = grid.GetVisibleRowCount();
+				if (rows * grid.RowHeight > grid.GetVisibleRowHeight())
+					rows--;
 				grid.RowShift = Math.Min(
-					Math.Max(grid.RowShift + grid.GetVisibleRowCount() - 1, grid.RowShift + 1), 
+					Math.Max(grid.RowShift + rows, grid.RowShift + 1), 
 					rowCount );
 			}
 
