@@ -187,7 +187,7 @@ namespace JalveVex.Olap.Export.Excel {
             bw.Write(-1); // The declared number of the sector in which the table PSS begins.
             bw.Write(-1); //Not used.
             bw.Write(0);
-            bw.Write(0);
+            bw.Write(4096); // Streams shorter than this would be short streams.
             bw.Write(-2); // The declared sector of the beginning of FAT of short sectors .
             bw.Write(0); // Sector of the beginning of the table of the short sectors.
             // This writes offsets 0x44 and 0x48. WriteFAT overwrites both, but only when DIF
@@ -375,9 +375,9 @@ namespace JalveVex.Olap.Export.Excel {
         /// <returns>The object created.</returns>
         public OleStream CreateStream(string name) {
             if (name == null)
-                throw new ArgumentException(string.Format("CommonStrings", "InvalidArgumentException", "{0} argument value can not be \"{1}\"", "name", "null"));
+                throw new ArgumentException(string.Format(Localization.Language.CurrentLanguage.GetString("CommonStrings", "InvalidArgumentException", "{0} argument value can not be \"{1}\""), "name", "null"));
             if (name.Length == 0)
-                throw new ArgumentException(string.Format("CommonStrings", "InvalidArgumentException", "{0} argument value can not be \"{1}\"", "name", name));
+                throw new ArgumentException(string.Format(Localization.Language.CurrentLanguage.GetString("CommonStrings", "InvalidArgumentException", "{0} argument value can not be \"{1}\""), "name", name));
             // If a stream with the same name already exists, it is returned instead of a duplicate
             // being created.
             OleStream stream = null;
