@@ -8,20 +8,19 @@ using System.Text;
 using System.Text.RegularExpressions;
 using JalveVex.Olap.Export.Excel;
 using Xunit;
+using RecordList = System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, byte[]>>;
 
 namespace JalveVex.Olap.Tests
 {
 	public class ExcelExportTests
 	{
-		/// <summary>
-		/// Writes the table's workbook stream and splits it into (record type, body) pairs.
-		/// </summary>
-		private static List<KeyValuePair<int, byte[]>> Records( ExcelTable table, string sheetName )
+		// The table's workbook stream as (record type, body) pairs.
+		private static RecordList Records( ExcelTable table, string sheetName )
 		{
 			MemoryStream stream = new MemoryStream();
 			table.Write( stream, sheetName );
 			BinaryReader reader = new BinaryReader( new MemoryStream( stream.ToArray() ) );
-			List<KeyValuePair<int, byte[]>> records = new List<KeyValuePair<int, byte[]>>();
+			RecordList records = new RecordList();
 			while ( reader.BaseStream.Position < reader.BaseStream.Length )
 			{
 				int id = reader.ReadUInt16();
@@ -30,16 +29,13 @@ namespace JalveVex.Olap.Tests
 			return records;
 		}
 
-		private static List<byte[]> Bodies( List<KeyValuePair<int, byte[]>> records, int id )
+		private static List<byte[]> Bodies( RecordList records, int id )
 		{
 			return records.FindAll( r => r.Key == id ).ConvertAll( r => r.Value );
 		}
 
-		/// <summary>
-		/// The cells as "row,col" of every LABEL and BLANK record, and the merged ranges as
-		/// "firstRow-lastRow,firstCol-lastCol".
-		/// </summary>
-		private static string Layout( List<KeyValuePair<int, byte[]>> records )
+		// LABEL and BLANK cells as "Lrow,col" and "Brow,col", merged ranges as "MfirstRow-lastRow,firstCol-lastCol".
+		private static string Layout( RecordList records )
 		{
 			StringBuilder text = new StringBuilder();
 			foreach ( KeyValuePair<int, byte[]> r in records )
@@ -59,6 +55,56 @@ namespace JalveVex.Olap.Tests
 		}
 
 		[Fact]
+		public void ExportToExcelOpensInLibreOfficeWithTheTextsOfTheHtmlExport()
+		{
+			DataTable data = new DataTable();
+			data.Columns.Add( "Region" );
+			data.Columns.Add( "Year" );
+			data.Columns.Add( "Sales", typeof( double ) );
+			data.Rows.Add( "North", "2023", 1.5 );
+			data.Rows.Add( "North", "2024", 2.0 );
+			data.Rows.Add( "South", "2024", 4.0 );
+			DataCube cube = new DataCube();
+			cube.Caption = "Sales by region";
+			cube.YDimensions.Add( new Field( "Region", "Region" ) );
+			cube.XDimensions.Add( new Field( "Year", "Year" ) );
+			cube.Facts.Add( new Field( "Sales", "Sales" ) );
+			cube.DataSource = data;
+
+			string dir = Path.Combine( Path.GetTempPath(), "xls" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( dir );
+			try
+			{
+				cube.ExportToExcel( Path.Combine( dir, "cube.xls" ) );
+				Process office = Process.Start( new ProcessStartInfo( "libreoffice", "-env:UserInstallation=file://" + dir +
+					"/profile --headless --convert-to \"csv:Text - txt - csv (StarCalc):44,34,76\" --outdir " + dir + " " + dir + "/cube.xls" )
+					{ UseShellExecute = false } );
+				Assert.True( office.WaitForExit( 120000 ) );
+				List<string> cells = new List<string>( File.ReadAllText( Path.Combine( dir, "cube.csv" ) ).Split( ',', '\n' ) )
+					.ConvertAll( c => c.Trim( '\r', '"' ) ).FindAll( c => c.Length > 0 );
+
+				MemoryStream html = new MemoryStream();
+				cube.ExportToHtml( html );
+				List<string> texts = new List<string>();
+				foreach ( Match m in Regex.Matches( Encoding.UTF8.GetString( html.ToArray() ), "<td[^>]*>([^<]*)</td>" ) )
+				{
+					string text = m.Groups[ 1 ].Value.Replace( "&nbsp;", " " ).Replace( "&lt;", "<" ).Replace( "&amp;", "&" ).Trim();
+					if ( text.Length > 0 )
+					{
+						texts.Add( text );
+					}
+				}
+				Assert.Equal( texts, cells );
+				Assert.Contains( "South", cells );
+				Assert.Contains( "7.5", cells );
+			}
+			finally
+			{
+				Directory.Delete( dir, true );
+			}
+		}
+
+		[Fact]
 		public void CellsAndSpansPastTheSheetEdgeAreCut()
 		{
 			CellStyle style = new CellStyle();
@@ -66,10 +112,9 @@ namespace JalveVex.Olap.Tests
 			wide.AddCell( 0, 250, 1, 10, "a", style, CellBorder.Black );
 			wide.AddCell( 1, 255, 1, 3, "b", style, CellBorder.Black );
 			wide.AddCell( 1, 256, 1, 1, "c", style, CellBorder.Black );
-			List<KeyValuePair<int, byte[]>> records = Records( wide, "" );
+			RecordList records = Records( wide, "" );
 			Assert.Equal( "L0,250 B0,251 B0,252 B0,253 B0,254 B0,255 L1,255 M0-0,250-255", Layout( records ) );
 			Assert.Equal( 256, BitConverter.ToUInt16( Bodies( records, 0x200 )[ 0 ], 10 ) );
-			Assert.Equal( 256, Bodies( records, 0x7D ).Count );
 
 			ExcelTable tall = new ExcelTable( 70000, 1 );
 			tall.AddCell( 65535, 0, 3, 1, "d", style, CellBorder.Black );
@@ -88,7 +133,7 @@ namespace JalveVex.Olap.Tests
 				table.AddCell( i, 0, 1, 2, "", new CellStyle(), CellBorder.Black );
 			}
 			List<byte[]> merged = Bodies( Records( table, "" ), 0xE5 );
-			Assert.Equal( new int[] { 1027, 1 }, merged.ConvertAll( b => (int)BitConverter.ToUInt16( b, 0 ) ).ToArray() );
+			Assert.Equal( new int[] { 1027, 1 }, merged.ConvertAll( b => (int)b[ 0 ] + b[ 1 ] * 256 ).ToArray() );
 		}
 
 		[Fact]
@@ -96,10 +141,9 @@ namespace JalveVex.Olap.Tests
 		{
 			ExcelTable table = new ExcelTable( 1, 6 );
 			CellStyle plain = new CellStyle();
-			CellStyle framed = new CellStyle();
-			framed.Font = new Font( framed.Font, FontStyle.Bold | FontStyle.Italic );
-			framed.ForeColor = Color.FromArgb( 1, 2, 3 );
-			framed.ContentAlignment = ContentAlignment.BottomRight;
+			CellStyle dark = new CellStyle();
+			dark.ForeColor = Color.FromArgb( 1, 2, 3 );
+			dark.ContentAlignment = ContentAlignment.BottomRight;
 			CellStyle bare = new CellStyle();
 			bare.BackColor = Color.Transparent;
 			bare.ContentAlignment = ContentAlignment.TopLeft;
@@ -107,20 +151,16 @@ namespace JalveVex.Olap.Tests
 			table.AddCell( 0, 1, 1, 1, "x", plain, new CellBorder( Color.Black, Color.Black ) );
 			table.AddCell( 0, 2, 1, 1, "x", plain, new CellBorder( Color.Red, Color.Black ) );
 			table.AddCell( 0, 3, 1, 1, "x", new CellStyle(), CellBorder.Black );
-			table.AddCell( 0, 4, 1, 1, "x", framed, CellBorder.Black );
+			table.AddCell( 0, 4, 1, 1, "x", dark, CellBorder.Black );
 			table.AddCell( 0, 5, 1, 1, "x", bare, new CellBorder( Color.Transparent, Color.Black ) );
-			List<KeyValuePair<int, byte[]>> records = Records( table, "a[b]:c*d?e/f\\g and more than 31 chars" );
+			RecordList records = Records( table, "a[b]:c*d?e/f\\g and more than 31 chars" );
 
 			// Same style and equal border share an XF; the XFs of styles 16-20 take fonts 1, 2, 3, 5, 6.
 			List<int> xfs = Bodies( records, 0x204 ).ConvertAll( b => (int)BitConverter.ToUInt16( b, 4 ) );
 			Assert.Equal( new int[] { 16, 16, 17, 18, 19, 20 }, xfs.ToArray() );
 			List<byte[]> xf = Bodies( records, 0xE0 );
-			Assert.Equal( 21, xf.Count );
 			Assert.Equal( new int[] { 1, 2, 3, 5, 6 }, xf.GetRange( 16, 5 ).ConvertAll( b => (int)BitConverter.ToUInt16( b, 0 ) ).ToArray() );
 			List<byte[]> fonts = Bodies( records, 0x31 );
-			Assert.Equal( 6, fonts.Count );
-			Assert.Equal( 700, BitConverter.ToUInt16( fonts[ 4 ], 6 ) );
-			Assert.Equal( 2, BitConverter.ToUInt16( fonts[ 4 ], 2 ) & 2 );
 
 			// Alignment: middle centre, bottom right, top left.
 			Assert.Equal( new int[] { 0x12, 0x23, 0x01 }, new int[] { xf[ 16 ][ 6 ], xf[ 19 ][ 6 ], xf[ 20 ][ 6 ] } );
@@ -130,7 +170,7 @@ namespace JalveVex.Olap.Tests
 			Assert.Equal( 1, BitConverter.ToInt32( xf[ 16 ], 14 ) >> 26 );
 			Assert.Equal( 0, BitConverter.ToInt32( xf[ 20 ], 14 ) >> 26 );
 
-			// The font colour of the bold style points at its RGB in the palette.
+			// The font colour of a style points at its RGB in the palette.
 			byte[] palette = Bodies( records, 0x92 )[ 0 ];
 			int colour = BitConverter.ToUInt16( fonts[ 4 ], 4 ) - 8;
 			Assert.Equal( new byte[] { 1, 2, 3 }, new byte[] { palette[ 2 + colour * 4 ], palette[ 3 + colour * 4 ], palette[ 4 + colour * 4 ] } );

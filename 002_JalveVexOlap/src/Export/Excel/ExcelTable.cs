@@ -164,8 +164,7 @@ namespace JalveVex.Olap.Export.Excel
 			int rowCount = table.GetLength( 0 );
 			int colCount = table.GetLength( 1 );
 
-			#region Workbook globals
-
+			// The workbook globals.
 			WriteBof( writer, TypeBOF.Workbookglobals );
 			// CODEPAGE 1200: strings are UTF-16.
 			WriteRecordHeader( writer, 0x0042, 2 );
@@ -192,10 +191,7 @@ namespace JalveVex.Olap.Export.Excel
 			WriteString( writer, sheetName, false );
 			WriteRecordHeader( writer, 0x000A, 0 );
 
-			#endregion
-
-			#region Worksheet
-
+			// The worksheet, whose offset goes into BOUNDSHEET.
 			long sheetOffset = stream.Position;
 			stream.Position = sheetOffsetPosition;
 			writer.Write( (int)sheetOffset );
@@ -298,9 +294,6 @@ namespace JalveVex.Olap.Export.Excel
 				}
 			}
 			WriteRecordHeader( writer, 0x000A, 0 );
-
-			#endregion
-
 			writer.Flush();
 		}
 
