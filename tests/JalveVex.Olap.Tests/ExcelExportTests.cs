@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -57,19 +56,7 @@ namespace JalveVex.Olap.Tests
 		[Fact]
 		public void ExportToExcelOpensInLibreOfficeWithTheTextsOfTheHtmlExport()
 		{
-			DataTable data = new DataTable();
-			data.Columns.Add( "Region" );
-			data.Columns.Add( "Year" );
-			data.Columns.Add( "Sales", typeof( double ) );
-			data.Rows.Add( "North", "2023", 1.5 );
-			data.Rows.Add( "North", "2024", 2.0 );
-			data.Rows.Add( "South", "2024", 4.0 );
-			DataCube cube = new DataCube();
-			cube.Caption = "Sales by region";
-			cube.YDimensions.Add( new Field( "Region", "Region" ) );
-			cube.XDimensions.Add( new Field( "Year", "Year" ) );
-			cube.Facts.Add( new Field( "Sales", "Sales" ) );
-			cube.DataSource = data;
+			DataCube cube = GridTests.Cube();
 
 			string dir = Path.Combine( Path.GetTempPath(), "xls" + Guid.NewGuid().ToString( "N" ) );
 			Directory.CreateDirectory( dir );
@@ -95,8 +82,8 @@ namespace JalveVex.Olap.Tests
 					}
 				}
 				Assert.Equal( texts, cells );
-				Assert.Contains( "South", cells );
-				Assert.Contains( "7.5", cells );
+				Assert.Contains( "p1", cells );
+				Assert.Contains( "31", cells );
 			}
 			finally
 			{
