@@ -149,8 +149,12 @@ namespace JalveVex.Olap.Tests
 				string items = null;
 				bool[] shownChecked = null;
 				bool check = false;
-				dialog.Shown += delegate
+				dialog.VisibleChanged += delegate
 				{
+					if ( !dialog.Visible )
+					{
+						return;
+					}
 					items = String.Join( ",", new string[] { (string) list.Items[ 0 ], (string) list.Items[ 1 ], (string) list.Items[ 2 ] } );
 					shownChecked = new bool[] { list.GetItemChecked( 0 ), list.GetItemChecked( 1 ), list.GetItemChecked( 2 ) };
 					list.SetItemChecked( 1, check );
