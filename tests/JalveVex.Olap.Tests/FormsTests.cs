@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using JalveVex.Olap;
 using JalveVex.Olap.Example;
@@ -43,27 +44,39 @@ namespace JalveVex.Olap.Tests
 		[Fact]
 		public void ExampleFormOpensWithItsPivot()
 		{
-			using ( ExampleForm form = new ExampleForm() )
+			Exception error = null;
+			ThreadExceptionEventHandler record = delegate( object sender, ThreadExceptionEventArgs e ) { error = e.Exception; };
+			Application.ThreadException += record;
+			try
 			{
-				form.Show();
-				Application.DoEvents();
-				DataCube cube = form.Grid.Source;
-				Assert.Equal( 2, cube.XDimensions.Count );
-				Assert.Equal( 2, cube.YDimensions.Count );
-				Assert.Equal( 2, cube.Facts.Count );
-				Assert.Equal( 1, cube.InactiveFields.Count );
-				double amount = 0;
-				foreach ( DataRow row in ( (DataTable) cube.DataSource ).Rows )
+				using ( ExampleForm form = new ExampleForm() )
 				{
-					amount += (double) row[ "Amount" ];
-				}
-				Assert.Equal( amount, GrandTotal( cube ) );
+					form.Show();
+					Application.DoEvents();
+					DataCube cube = form.Grid.Source;
+					Assert.Equal( 2, cube.XDimensions.Count );
+					Assert.Equal( 2, cube.YDimensions.Count );
+					Assert.Equal( 2, cube.Facts.Count );
+					Assert.Equal( 1, cube.InactiveFields.Count );
+					double amount = 0;
+					foreach ( DataRow row in ( (DataTable) cube.DataSource ).Rows )
+					{
+						amount += (double) row[ "Amount" ];
+					}
+					Assert.Equal( amount, GrandTotal( cube ) );
 
-				using ( Bitmap bitmap = new Bitmap( form.ClientSize.Width, form.ClientSize.Height ) )
-				{
-					form.DrawToBitmap( bitmap, new Rectangle( Point.Empty, bitmap.Size ) );
+					// The paint after a recalculation builds the pivot, and the grid then resets its
+					// caption scroll bars from inside that paint.
+					cube.Recalculate();
+					form.Refresh();
+					Application.DoEvents();
 				}
 			}
+			finally
+			{
+				Application.ThreadException -= record;
+			}
+			Assert.Null( error );
 		}
 
 		[Fact]

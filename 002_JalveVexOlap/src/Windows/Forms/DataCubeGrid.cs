@@ -1537,7 +1537,7 @@ namespace JalveVex.Olap.Windows.Forms
 			if(cap != null)
 			{
 				popupMenu.FieldCaption = cap;
-				popupMenu.Show(this, point);
+				popupMenu.Show(gridPanel, point);
 			}
 		}
 
