@@ -113,7 +113,7 @@ namespace JalveVex.Olap
             }
             public override IAggregateFunction CreateFuntion()
             {
-                // Starts at double.MaxValue, so a cell with no values reports double.MaxValue.
+                // Starts at double.MaxValue, so the first value replaces it.
                 return new MinFunction(double.MaxValue);
             }
             public override string GetName()
@@ -124,12 +124,15 @@ namespace JalveVex.Olap
             private struct MinFunction : IAggregateFunction
             {
                 private double result;
+                private bool hasValue;
                 public MinFunction(double startResult)
                 {
                     this.result = startResult;
+                    this.hasValue = false;
                 }
                 void IAggregateFunction.AddValue(double value)
                 {
+                    hasValue = true;
                     // A NaN value never replaces the current minimum, because every comparison
                     // with NaN is false.
                     if (value < this.result)
@@ -139,7 +142,8 @@ namespace JalveVex.Olap
                 }
                 double IAggregateFunction.GetResult()
                 {
-                    return this.result;
+                    // With no values the result is 0, as Avg's.
+                    return hasValue ? this.result : 0.0;
                 }
             }
         }
@@ -157,8 +161,7 @@ namespace JalveVex.Olap
             }
             public override IAggregateFunction CreateFuntion()
             {
-                // double.MinValue is the most negative finite double. With no values, the result
-                // is that number, not zero.
+                // double.MinValue is the most negative finite double, so the first value replaces it.
                 return new MaxFunction(double.MinValue);
             }
             public override string GetName()
@@ -169,12 +172,15 @@ namespace JalveVex.Olap
             private struct MaxFunction : IAggregateFunction
             {
                 private double result;
+                private bool hasValue;
                 public MaxFunction(double startResult)
                 {
                     this.result = startResult;
+                    this.hasValue = false;
                 }
                 void IAggregateFunction.AddValue(double value)
                 {
+                    hasValue = true;
                     // As with Min, NaN values are never taken as the maximum.
                     if (value > this.result)
                     {
@@ -183,7 +189,8 @@ namespace JalveVex.Olap
                 }
                 double IAggregateFunction.GetResult()
                 {
-                    return this.result;
+                    // With no values the result is 0, as Avg's.
+                    return hasValue ? this.result : 0.0;
                 }
             }
         }

@@ -899,8 +899,8 @@ namespace JalveVex.Olap {
 					{
 						object value = GetValue( Facts[ i ], dataSite );
 						// The fact filter sees the raw evaluated value, before it is cast to
-						// double.
-						if ( !IsFiltered ( Facts[ i ], value ) )
+						// double. A DBNull value is added to no aggregate of this fact.
+						if ( !( value is DBNull ) && !IsFiltered ( Facts[ i ], value ) )
 						{
 							// CastType returns a boxed double in every path, 0D included, so this
 							// unboxing cast holds. A boxed int would throw here.
@@ -1337,6 +1337,8 @@ namespace JalveVex.Olap {
 		public void Load( Stream stream )
 		{
 			DataCubeSettings settings = (DataCubeSettings) XSerializationManager.Read( stream );
+			// As in Layout, the old table is dropped before the new settings raise DataCubeChanged.
+			pivotTable = null;
 			settings.UpdateDataCube( this );
 			// Loaded settings replace the current layout, and the table is rebuilt on its next
 			// read.

@@ -181,7 +181,7 @@ namespace JalveVex.Installation
 
 		private static void WriteLog(Exception e, string message)
 		{
-	
+			Console.Error.WriteLine("{0}{1}", message, e);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using JalveVex.Olap;
@@ -77,6 +78,50 @@ namespace JalveVex.Olap.Tests
 				Application.ThreadException -= record;
 			}
 			Assert.Null( error );
+		}
+
+		[Fact]
+		public void ExampleFormOpensAFileSavedInEachMode()
+		{
+			Exception error = null;
+			ThreadExceptionEventHandler record = delegate( object sender, ThreadExceptionEventArgs e ) { error = e.Exception; };
+			Application.ThreadException += record;
+			string path = Path.GetTempFileName();
+			try
+			{
+				using ( ExampleForm form = new ExampleForm() )
+				{
+					form.Show();
+					Application.DoEvents();
+					DataCube cube = form.Grid.Source;
+					string original = cube.Layout;
+					foreach ( DataCubeSettings.UpdateMode mode in new DataCubeSettings.UpdateMode[] { DataCubeSettings.UpdateMode.Layout, DataCubeSettings.UpdateMode.StyleSheet, DataCubeSettings.UpdateMode.Both } )
+					{
+						// The file holds the product as a row and red totals; the grid then shows the original again.
+						Field product = cube.InactiveFields[ "Product" ];
+						cube.InactiveFields.Remove( product );
+						cube.YDimensions.Add( product );
+						cube.StyleSheet.TotalStyle.ForeColor = Color.Red;
+						cube.Save( path, mode );
+						cube.Layout = original;
+						form.Refresh();
+						Application.DoEvents();
+
+						cube.Load( path );
+						form.Refresh();
+						Application.DoEvents();
+						Assert.Equal( mode != DataCubeSettings.UpdateMode.StyleSheet, cube.YDimensions[ "Product" ] != null );
+						Assert.Equal( mode != DataCubeSettings.UpdateMode.Layout, cube.StyleSheet.TotalStyle.ForeColor == Color.Red );
+						Assert.Null( error );
+						cube.Layout = original;
+					}
+				}
+			}
+			finally
+			{
+				Application.ThreadException -= record;
+				File.Delete( path );
+			}
 		}
 
 		[Fact]

@@ -40,15 +40,19 @@ namespace JalveVex.Olap.Tests
 			Directory.Delete( root, true );
 		}
 
+		private string error;
+
 		private int Run( params string[] args )
 		{
 			ProcessStartInfo info = new ProcessStartInfo( "mono" );
 			info.Arguments = "\"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "OlapInstaller.exe" ) + "\" " + string.Join( " ", args.Select( a => "\"" + a + "\"" ) );
 			info.UseShellExecute = false;
+			info.RedirectStandardError = true;
 			// The installer joins its paths with '\'.
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
 			using( Process process = Process.Start( info ) )
 			{
+				error = process.StandardError.ReadToEnd();
 				process.WaitForExit();
 				return process.ExitCode;
 			}
@@ -70,6 +74,7 @@ namespace JalveVex.Olap.Tests
 
 			Assert.Equal( 0, Run( "i", windowsFolder, dllFolder, "0", "1" ) );
 			Assert.Equal( new[] { "*", fullName }, Entries() );
+			Assert.Equal( "", error );
 
 			Assert.Equal( 0, Run( "i", windowsFolder, dllFolder, "0", "1" ) );
 			Assert.Equal( new[] { "*", fullName }, Entries() );
@@ -85,6 +90,7 @@ namespace JalveVex.Olap.Tests
 
 			Assert.Equal( 0, Run( "i", windowsFolder, dllFolder, "0" ) );
 			Assert.Equal( before, File.ReadAllText( configFile ) );
+			Assert.StartsWith( "System.IndexOutOfRangeException", error );
 		}
 	}
 }

@@ -159,6 +159,72 @@ namespace JalveVex.Olap.Tests
 			Assert.Equal( 100, Sales.Get( cube, yTotal, xTotal, "Share" ) );
 		}
 
+		/// <summary>Y: Store; X: Category; facts over Amount, plus the sum of Quantity.</summary>
+		static DataCube StoreCube( object[][] rows, params Field[] facts )
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add( "Store", typeof( string ) );
+			table.Columns.Add( "Category", typeof( string ) );
+			table.Columns.Add( "Amount", typeof( double ) );
+			table.Columns.Add( "Quantity", typeof( double ) );
+			foreach ( object[] row in rows )
+			{
+				table.Rows.Add( row );
+			}
+			DataCube cube = new DataCube();
+			cube.YDimensions.Add( new Field( "Store", "Store" ) );
+			cube.XDimensions.Add( new Field( "Category", "Category" ) );
+			foreach ( Field fact in facts )
+			{
+				cube.Facts.Add( fact );
+			}
+			cube.DataSource = table;
+			return cube;
+		}
+
+		[Fact]
+		public void MinAndMaxOfAnEmptyCellAreZeroAndShownBlank()
+		{
+			DataCube cube = StoreCube( new object[][] {
+				new object[] { "A", "Fruit", -3.0, 1.0 }, new object[] { "A", "Fruit", -5.0, 1.0 },
+				new object[] { "A", "Veg", 2.0, 1.0 }, new object[] { "B", "Veg", 4.0, 1.0 } },
+				new Field( "Min", "Amount" ) { Aggregate = new AggregateFunctionFactory.Min() },
+				new Field( "Max", "Amount" ) { Aggregate = new AggregateFunctionFactory.Max() } );
+			PivotTable pivot = cube.PivotTable;
+			FieldItem a = Sales.Item( pivot.YRoot, "A" ), b = Sales.Item( pivot.YRoot, "B" );
+			FieldItem fruit = Sales.Item( pivot.XRoot, "Fruit" ), veg = Sales.Item( pivot.XRoot, "Veg" );
+
+			Assert.Equal( -5, Sales.Get( cube, a, fruit, "Min" ) );
+			Assert.Equal( -3, Sales.Get( cube, a, fruit, "Max" ) );
+			Assert.Equal( 2, Sales.Get( cube, a, veg, "Min" ) );
+			Assert.Equal( 4, Sales.Get( cube, pivot.YRoot, veg, "Max" ) );
+			foreach ( string fact in new string[] { "Min", "Max" } )
+			{
+				double empty = Sales.Get( cube, b, fruit, fact );
+				Assert.Equal( 0, empty );
+				Assert.Equal( "", cube.Facts[ fact ].ValueToString( empty, cube.ShowZeroValues ) );
+			}
+		}
+
+		[Fact]
+		public void DBNullFactValueIsLeftOutOfThatFactsAggregates()
+		{
+			DataCube cube = StoreCube( new object[][] {
+				new object[] { "A", "Fruit", 5.0, 1.0 }, new object[] { "A", "Fruit", DBNull.Value, 2.0 },
+				new object[] { "B", "Fruit", 3.0, 4.0 } },
+				new Field( "Sum", "Amount" ),
+				new Field( "Count", "Amount" ) { Aggregate = new AggregateFunctionFactory.Count() },
+				new Field( "Quantity", "Quantity" ) );
+			PivotTable pivot = cube.PivotTable;
+			FieldItem a = Sales.Item( pivot.YRoot, "A" );
+
+			Assert.Null( pivot.Error );
+			Assert.Equal( 5, Sales.Get( cube, a, pivot.XRoot, "Sum" ) );
+			Assert.Equal( 1, Sales.Get( cube, a, pivot.XRoot, "Count" ) );
+			Assert.Equal( 2, Sales.Get( cube, pivot.YRoot, pivot.XRoot, "Count" ) );
+			Assert.Equal( 3, Sales.Get( cube, a, pivot.XRoot, "Quantity" ) );
+		}
+
 		[Fact]
 		public void FilterDropsRecordsFromItsAxisAndFromEveryTotal()
 		{
