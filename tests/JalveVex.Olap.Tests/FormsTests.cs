@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -121,6 +123,60 @@ namespace JalveVex.Olap.Tests
 			{
 				Application.ThreadException -= record;
 				File.Delete( path );
+			}
+		}
+
+		[Fact]
+		public void DesignerVerbOpensTheWizardWithBothPagesAndSetsTheLayout()
+		{
+			using ( DesignSurface surface = new DesignSurface( typeof( Form ) ) )
+			{
+				IDesignerHost host = (IDesignerHost) surface.GetService( typeof( IDesignerHost ) );
+				DataCube cube = CreateCube();
+				host.Container.Add( cube, "dataCube1" );
+				string changed = null;
+				( (IComponentChangeService) host.GetService( typeof( IComponentChangeService ) ) ).ComponentChanged += delegate( object sender, ComponentChangedEventArgs e ) { changed = e.Member.Name; };
+				DesignerVerb verb = host.GetDesigner( cube ).Verbs[ 0 ];
+				Assert.Equal( "Wizard", verb.Text );
+
+				// The wizard is modal: a timer changes a field and a style in it, then closes it.
+				bool accept = true;
+				int pages = 0;
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach ( Form wizard in Application.OpenForms )
+					{
+						if ( wizard is DataCubeWizard && wizard.Visible )
+						{
+							timer.Stop();
+							pages = ( (TabControl) Find( wizard, "tabControl" ) ).TabPages.Count;
+							( (ListBox) Find( Find( wizard, "factsFields" ), "fieldsList" ) ).SelectedIndex = 0;
+							Find( wizard, "captionTextBox" ).Text = accept ? "Sum" : "Other";
+							ListBox properties = (ListBox) Find( wizard, "propertiesListBox" );
+							properties.SelectedIndex = properties.FindStringExact( "TotalStyle" );
+							object style = ( (PropertyGrid) Find( wizard, "propertyGrid" ) ).SelectedObject;
+							TypeDescriptor.GetProperties( style )[ "ForeColor" ].SetValue( style, accept ? Color.Red : Color.Blue );
+							( (System.Windows.Forms.Button) Find( wizard, accept ? "okButton" : "cancelButton" ) ).PerformClick();
+							return;
+						}
+					}
+				};
+				timer.Start();
+				verb.Invoke();
+				Assert.Equal( 2, pages );
+				Assert.Equal( "Layout", changed );
+				Assert.Equal( "Sum", cube.Facts[ 0 ].Caption );
+				Assert.Equal( Color.Red, cube.StyleSheet.TotalStyle.ForeColor );
+
+				accept = false;
+				changed = null;
+				timer.Start();
+				verb.Invoke();
+				Assert.Null( changed );
+				Assert.Equal( "Sum", cube.Facts[ 0 ].Caption );
+				Assert.Equal( Color.Red, cube.StyleSheet.TotalStyle.ForeColor );
 			}
 		}
 
