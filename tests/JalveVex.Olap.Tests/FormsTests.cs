@@ -11,6 +11,9 @@ using JalveVex.Olap.Example;
 using JalveVex.Olap.Windows.Forms;
 using Xunit;
 
+// Mono's WinForms and printing fill static tables (drives, printers) without locks, so test classes run one at a time.
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
 namespace JalveVex.Olap.Tests
 {
 	public class FormsTests
