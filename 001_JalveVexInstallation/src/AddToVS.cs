@@ -133,10 +133,10 @@ namespace JalveVex.Installation
         {
             try
             {
-                // ToolBoxItems is indexed here from Count-1 down to 0, but GetToolBoxTab indexes
-                // its collection from 1; deleting from the end keeps the lower indices in place,
-                // and a failed delete is skipped so the tab itself is still deleted.
-                for (int i = toolBoxTab.ToolBoxItems.Count - 1; i >= 0; i--)
+                // ToolBoxItems is indexed from 1, as in GetToolBoxTab; deleting from Count down to 1
+                // keeps the lower indices in place, and a failed delete is skipped so the tab itself
+                // is still deleted.
+                for (int i = toolBoxTab.ToolBoxItems.Count; i >= 1; i--)
                 {
                     try
                     {
