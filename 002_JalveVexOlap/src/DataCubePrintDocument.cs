@@ -312,10 +312,11 @@ using System.Drawing.Printing;
 			// Save and Restore keep this clip from leaking into later drawing on the same
 			// Graphics.
 			System.Drawing.Drawing2D.GraphicsState save = graphics.Save();
-			graphics.Clip = new Region(new Rectangle(
+			using (Region clip = new Region(new Rectangle(
 				e.MarginBounds.Location.X - 1, 
 				e.MarginBounds.Location.Y, 
-				rectSize.Width, rectSize.Height));
+				rectSize.Width, rectSize.Height)))
+				graphics.Clip = clip;
 
 			grid.Build(this, new Point(
 				e.MarginBounds.Location.X, 

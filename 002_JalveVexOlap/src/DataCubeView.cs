@@ -185,8 +185,8 @@ using System.Windows.Forms;
 		}
 
 		/// <summary>
-		/// Assigned only when ReCreate builds rows, so it is null until a cube with a dimension and
-		/// at least one fact is set.
+		/// Set by ReCreate: the columns of the built rows, or none while the view has no cube, no
+		/// dimension at its index or no fact.
 		/// </summary>
 		private PropertyDescriptorCollection propertyDescriptors;
 /// <include file='doc/Members.xml' path='doc/Member[@MemberName="DataCubeView.GetItemProperties"]/*' />
@@ -377,6 +377,10 @@ using System.Windows.Forms;
 						}
 					}
 					propertyDescriptors = ViewPropertyDescriptor.CreateProperties(this);
+				}
+				else {
+					rowsList.Clear();
+					propertyDescriptors = PropertyDescriptorCollection.Empty;
 				}
 				// Set even when nothing was built, so no rebuild is tried again until the next
 				// Update.

@@ -52,12 +52,12 @@ namespace JalveVex.Olap {
 				return names;
 			}
 
-			// Otherwise names come from the type of an "item" property, else from the first
-			// element. An empty list without that property yields an empty array.
-			PropertyInfo info = list.GetType().GetProperty("item");
+			// Otherwise names come from the type of a typed indexer, else from the first element.
+			// An empty list without a typed indexer yields an empty array.
+			PropertyInfo info = list.GetType().GetProperty("Item", new Type[] { typeof(int) });
 			Type t = null;
 			
-			if (info != null)
+			if (info != null && info.PropertyType != typeof(object))
 				t = info.PropertyType;
 			else if (list.Count > 0)
 				t = list[0].GetType();

@@ -32,8 +32,9 @@ namespace JalveVex.Olap
         public virtual float GetCaptionStringWidth(Graphics graphics, string text)
         {
             using (Graphics fornGraphics = Graphics.FromHwnd(IntPtr.Zero))
+            using (Font font = new Font("Arial", 10))
             {
-                return fornGraphics.MeasureString(text, new Font("Arial", 10) ).Width;                
+                return fornGraphics.MeasureString(text, font ).Width;                
             }
         }
 
@@ -187,7 +188,10 @@ namespace JalveVex.Olap
             format.LineAlignment = GetVStringAligmen( style.ContentAlignment );
             // NoWrap keeps text on one line; text wider than bounds is clipped, not wrapped.
             format.FormatFlags = StringFormatFlags.NoWrap;
-            graphics.DrawString(text, style.Font, new SolidBrush(style.ForeColor), bounds, format );
+            SolidBrush brush = new SolidBrush(style.ForeColor);
+            graphics.DrawString(text, style.Font, brush, bounds, format );
+            brush.Dispose();
+            format.Dispose();
 
 
         }
@@ -215,19 +219,23 @@ namespace JalveVex.Olap
             graphics.DrawLine(hPen, bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
             graphics.DrawLine(vPen, bounds.Left, bounds.Top,  bounds.Left, bounds.Bottom);
             graphics.DrawLine(vPen, bounds.Right, bounds.Top,  bounds.Right, bounds.Bottom);
+            vPen.Dispose();
+            hPen.Dispose();
         }
 
         [ExcludeDocumentation]
         protected static void DrawTextCell(Graphics graphics, Rectangle bounds, Rectangle textBounds, string text, CellStyle style)
         {
-            graphics.FillRectangle( GetBackBrush(bounds, style), bounds);
+            using (Brush brush = GetBackBrush(bounds, style))
+                graphics.FillRectangle( brush, bounds);
             DrawText(graphics, textBounds, text, style);
         }
 
         [ExcludeDocumentation]
         protected static void DrawTextCell(Graphics graphics, Rectangle bounds, string text, CellStyle style)
         {
-            graphics.FillRectangle( GetBackBrush(bounds, style), bounds);
+            using (Brush brush = GetBackBrush(bounds, style))
+                graphics.FillRectangle( brush, bounds);
             DrawText(graphics, bounds, text, style);
         }
 
@@ -237,10 +245,12 @@ namespace JalveVex.Olap
             // The fill is offset by one pixel right and down so it does not cover the top and left
             // border lines drawn afterwards.
             Rectangle textBounds = new Rectangle(bounds.X + 1, bounds.Y + 1, bounds.Width, bounds.Height);
-            graphics.FillRectangle( GetBackBrush(textBounds, style), textBounds);
+            using (Brush brush = GetBackBrush(textBounds, style))
+                graphics.FillRectangle( brush, textBounds);
             if( value > 0)
             {
-                graphics.FillRectangle( new SolidBrush(style.ProgressBarColor), textBounds.X, textBounds.Y, (int)System.Math.Round(textBounds.Size.Width*value/100, 0), textBounds.Height);
+                using (SolidBrush brush = new SolidBrush(style.ProgressBarColor))
+                    graphics.FillRectangle( brush, textBounds.X, textBounds.Y, (int)System.Math.Round(textBounds.Size.Width*value/100, 0), textBounds.Height);
             }
             // Text is placed against the unshifted bounds, so alignment is one pixel off from the
             // fill.

@@ -146,14 +146,16 @@ namespace JalveVex.Olap
 						{
 							try
 							{
-								System.IO.Stream stream = assembly.GetManifestResourceStream( s );
-								// A resource that fails to read or cast is skipped by the inner
-								// catch, so one bad file does not drop the others.
-								DataCubeSettings settings = ( DataCubeSettings )XSerializationManager.Read( stream );
-								// Settings without a style sheet add nothing, so the result can be
-								// shorter than the number of matching resources.
-								if ( settings.StyleSheet != null )
-									styles.Add( settings.StyleSheet );
+								using ( System.IO.Stream stream = assembly.GetManifestResourceStream( s ) )
+								{
+									// A resource that fails to read or cast is skipped by the inner
+									// catch, so one bad file does not drop the others.
+									DataCubeSettings settings = ( DataCubeSettings )XSerializationManager.Read( stream );
+									// Settings without a style sheet add nothing, so the result can be
+									// shorter than the number of matching resources.
+									if ( settings.StyleSheet != null )
+										styles.Add( settings.StyleSheet );
+								}
 							}
 							catch
 							{

@@ -4,6 +4,7 @@ using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using JalveVex.Olap;
@@ -219,6 +220,46 @@ namespace JalveVex.Olap.Tests
 				Assert.Throws<InvalidOperationException>( () => grid.MoveToOther( new FieldCaption( grid, name ), 0 ) );
 				grid.MoveToXDimension( new FieldCaption( grid, dimensionOnly ), 0 );
 				Assert.True( grid.CanMoveToIgnore( name ) );
+			}
+		}
+
+		[Fact]
+		public void CaptionDragOverAndDropActOnlyOnTheBarUnderThePointer()
+		{
+			DataCube cube = CreateCube();
+			for ( int i = 0; i < 5; i++ )
+			{
+				cube.XDimensions.Add( new Field( "X" + i, "Group" ) );
+				cube.InactiveFields.Add( new Field( "I" + i, "Name" ) );
+			}
+			using ( Form form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point( 400, 200 ), ClientSize = new Size( 500, 400 ) } )
+			{
+				DataCubeGrid grid = new DataCubeGrid { Dock = DockStyle.Fill, Source = cube };
+				form.Controls.Add( grid );
+				form.Show();
+				Application.DoEvents();
+				Control panel = Find( grid, "gridPanel" );
+				Func<string, Field, Point, DragEventArgs> raise = delegate( string handler, Field field, Point point )
+				{
+					Point screen = panel.PointToScreen( point );
+					DragEventArgs e = new DragEventArgs( new DataObject( new FieldCaption( grid, field ) ), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.None );
+					typeof( Control ).GetMethod( handler, BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( panel, new object[] { e } );
+					return e;
+				};
+
+				// Over the inactive bar of a window away from the screen's left edge a drop is allowed.
+				Assert.Equal( DragDropEffects.Move, raise( "OnDragOver", cube.XDimensions[ 0 ], new Point( 100, 10 ) ).Effect );
+
+				// A bar scrolled four captions takes no drop below every caption row.
+				Point below = new Point( 200, panel.Height - 30 );
+				( (ScrollBar) Find( grid, "xCaptionshScrollBar" ) ).Value = 4;
+				raise( "OnDragDrop", cube.InactiveFields[ 0 ], below );
+				Assert.Equal( "I0", cube.InactiveFields[ 0 ].Caption );
+				( (ScrollBar) Find( grid, "xCaptionshScrollBar" ) ).Value = 0;
+				( (ScrollBar) Find( grid, "otherhCaptionsScrollBar" ) ).Value = 4;
+				raise( "OnDragDrop", cube.XDimensions[ 0 ], below );
+				Assert.Equal( "X0", cube.XDimensions[ 0 ].Caption );
+				Assert.Equal( 5, cube.InactiveFields.Count );
 			}
 		}
 

@@ -49,6 +49,19 @@ namespace JalveVex.Olap.Tests
 			Assert.Equal( "2021", view[ 0 ].Caption );
 			Assert.Equal( 22, view[ 0 ].GetFactValue( "Price" ) );
 			Assert.Equal( 23, view[ 1 ].GetFactValue( "Price" ) );
+
+			// Without a cube the view lists no rows and no columns.
+			view.DataCube = null;
+			Assert.Equal( 0, view.Count );
+			Assert.Empty( ( (ITypedList) view ).GetItemProperties( null ) );
+		}
+
+		[Fact]
+		public void DataSiteNamesTheColumnsOfAnEmptyTypedListAndOfAFilledArrayList()
+		{
+			string[] sale = { "Region", "City", "Year", "Price", "Quantity" };
+			Assert.Equal( sale, Sales.Cube( new System.Collections.Generic.List<Sales.Sale>() ).GetDataSite().GetNames() );
+			Assert.Equal( sale, Sales.Cube( Sales.Source( false ) ).GetDataSite().GetNames() );
 		}
 
 		[Fact]

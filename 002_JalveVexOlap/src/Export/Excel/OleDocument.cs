@@ -322,7 +322,9 @@ namespace JalveVex.Olap.Export.Excel {
             for (int i = 0; i < FAT.Count; i++) {
                 bw.Write((int) FAT[i]);
             }
-            WriteSequanceSector(beginFAT, ms.GetBuffer());
+            // The rest of the last FAT sector holds free entries.
+            Utilites.Fill(bw, -1, Utilites.Deficit(FAT.Count, 128));
+            WriteSequanceSector(beginFAT, ms.ToArray());
             //record double FAT
             if (countDblFAT > 0) {
                 ms = new MemoryStream();
@@ -346,7 +348,7 @@ namespace JalveVex.Olap.Export.Excel {
                 for (int i = 0; i < defDbl; i++) {
                     bw.Write(-1);
                 }
-                WriteSequanceSector(beginDblFAT, ms.GetBuffer());
+                WriteSequanceSector(beginDblFAT, ms.ToArray());
             }
         }
 

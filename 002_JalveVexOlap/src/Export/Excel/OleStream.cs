@@ -42,7 +42,7 @@ namespace JalveVex.Olap.Export.Excel {
             int tail = size - (index - startIndex);
             if (tail > 0) {
                 // Each pass links one new sector to the chain and writes up to 512 bytes into it.
-                int countCommon = tail/OleDocument.BytePerSector + 1;
+                int countCommon = Utilites.Quotient(tail, OleDocument.BytePerSector);
                 for (int i = 0; i < countCommon; i++) {
                     int countAdd = (tail > OleDocument.BytePerSector) ? OleDocument.BytePerSector : tail;
                     lastSector = this.Document.GetFreeSector(lastSector);

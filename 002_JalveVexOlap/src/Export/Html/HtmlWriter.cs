@@ -127,7 +127,7 @@ namespace JalveVex.Olap.Export.Html {
                 case ContentAlignment.BottomRight:
                     return "vertical-align:bottom;";
                 default:
-                    return "vertical-align:center;";
+                    return "vertical-align:middle;";
             }
         }
 

@@ -52,7 +52,7 @@ namespace JalveVex.Olap.Windows.Forms {
 		}
 
 		void IPivotTableBuilder.BuildFact(PivotTableBuilderParameter param, double value) {
-			SetWidths(param.Field, param.CellStyle, value, captionButtonsWidth, param.Grid.DataCube.ShowZeroValues);
+			SetWidths(param.Field, param.CellStyle, value, 0, param.Grid.DataCube.ShowZeroValues);
 		}
 
 		void IPivotTableBuilder.BuildCell(PivotTableBuilderParameter param, string caption) {

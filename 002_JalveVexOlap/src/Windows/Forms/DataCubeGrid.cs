@@ -161,6 +161,8 @@ namespace JalveVex.Olap.Windows.Forms
 				{
 					components.Dispose();
 				}
+				SetEvent(source, null);
+				popupMenu.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -1157,13 +1159,13 @@ namespace JalveVex.Olap.Windows.Forms
 		}
 
 		/// <summary>
-		/// Adds two half-slots for each caption scrolled out of view, so the result indexes into
-		/// the whole xCaptions list and not only the visible part.
+		/// Adds two half-slots for each caption scrolled out of view to a hit, so the result
+		/// indexes into the whole xCaptions list and not only the visible part. A miss stays -10.
 		/// </summary>
 		private int GetXDimensionPosition(Point point)
 		{
-			return GetCaptionPosition(XCaptionsLocation, point) +
-				xCaptionshScrollBar.Value * 2;
+			int result = GetCaptionPosition(XCaptionsLocation, point);
+			return result < 0 ? result : result + xCaptionshScrollBar.Value * 2;
 		}
 
 		/// <summary>
@@ -1188,7 +1190,8 @@ namespace JalveVex.Olap.Windows.Forms
 
 		private int GetOtherPosition(Point point)
 		{
-			return GetCaptionPosition(OtherCaptionsLocation, point) + otherhCaptionsScrollBar.Value * 2;
+			int result = GetCaptionPosition(OtherCaptionsLocation, point);
+			return result < 0 ? result : result + otherhCaptionsScrollBar.Value * 2;
 		}
 
 		/// <summary>
@@ -1289,7 +1292,7 @@ namespace JalveVex.Olap.Windows.Forms
 
 		private void DragOverCaption(DragEventArgs drgevent)
 		{
-			if(drgevent.X <= TableRectangle.Right)
+			if(gridPanel.PointToClient(new Point(drgevent.X, drgevent.Y)).X <= TableRectangle.Right)
 			{
 				FieldCaption cap = drgevent.Data.GetData(typeof(FieldCaption)) as FieldCaption;
 				if(cap != null)
@@ -1527,7 +1530,10 @@ namespace JalveVex.Olap.Windows.Forms
 			// When the bar is empty, a label is drawn so it still reads as a drop target.
 			if(otherCaptions.Count == 0)
 			{
-				g.DrawString(Localization.Language.CurrentLanguage.GetString("Common", "InactiveFields", "Inactive fields"), new Font("Arial", 10), Brushes.Black, rectLight);
+				using(Font font = new Font("Arial", 10))
+				{
+					g.DrawString(Localization.Language.CurrentLanguage.GetString("Common", "InactiveFields", "Inactive fields"), font, Brushes.Black, rectLight);
+				}
 			}
 
 		}

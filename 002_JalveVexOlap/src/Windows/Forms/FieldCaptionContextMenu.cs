@@ -14,8 +14,7 @@ namespace JalveVex.Olap.Windows.Forms {
         public FieldCaptionContextMenu(DataCubeGrid dataCubeGrid){
             this.dataCubeGrid = dataCubeGrid;
             InitItems();
-            // This static event keeps a reference to the menu, and no code here unsubscribes, so
-            // the menu stays alive as long as the language service.
+            // This static event keeps a reference to the menu until Dispose unsubscribes it.
             JalveVex.Olap.Localization.Language.CurrentLanguageChanged += new EventHandler(Language_CurrentLangugeChanged);
         }
 
@@ -135,6 +134,12 @@ namespace JalveVex.Olap.Windows.Forms {
             // Menu texts are refreshed whenever the current language changes, even while the menu
             // is open.
             SetText();
+        }
+
+        protected override void Dispose(bool disposing) {
+            if (disposing)
+                JalveVex.Olap.Localization.Language.CurrentLanguageChanged -= new EventHandler(Language_CurrentLangugeChanged);
+            base.Dispose(disposing);
         }
 
         #region Fields

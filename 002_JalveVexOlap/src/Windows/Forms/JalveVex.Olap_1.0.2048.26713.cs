@@ -348,8 +348,9 @@ internal class FieldsCollectionControl : System.Windows.Forms.UserControl {
 				Point p = fieldsList.PointToClient(new Point(e.X, e.Y));
 
 				// p.Y / ItemHeight is integer division, so the value is already truncated before
-				// Round. For example, Y = 37 with ItemHeight 13 gives index 2.
-				int insertionIndex = (int)System.Math.Round((double)(p.Y / fieldsList.ItemHeight), 0);
+				// Round. For example, Y = 37 with ItemHeight 13 gives index 2, counted from the
+				// first visible item.
+				int insertionIndex = (int)System.Math.Round((double)(p.Y / fieldsList.ItemHeight), 0) + fieldsList.TopIndex;
 				// An index at or past the last item appends the field instead of inserting it.
 				if (insertionIndex < fieldsList.Items.Count - 1) {
 					fieldsList.Items.Insert(insertionIndex, f);

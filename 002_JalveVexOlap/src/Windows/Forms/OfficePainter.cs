@@ -55,6 +55,7 @@ namespace JalveVex.Olap.Windows.Forms
             } else {
                 DrawMinus(graphics, iconBounds, pen);
             }
+            pen.Dispose();
         }
 
         public override void DrawSortIcon(Graphics graphics, Rectangle bounds, bool isActive, Direction direct)
@@ -84,6 +85,7 @@ namespace JalveVex.Olap.Windows.Forms
             // Draws from the top-left to the bottom-right corner, so bounds should be zero-height
             // or zero-width for a straight splitter.
             graphics.DrawLine(pen, bounds.Left, bounds.Top, bounds.Right, bounds.Bottom );
+            pen.Dispose();
         }
 
         public override void DrawTitle(Graphics graphics, Rectangle bounds, CellStyle cellStyle, string text)
