@@ -1144,28 +1144,28 @@ namespace JalveVex.Olap.Windows.Forms
 		/// Maps a point to a half-slot number in a row of fixed-width captions: even means the left
 		/// half of a caption, odd the right half. A point 190 px from the start with 120 px
 		/// captions gives 190 * 2 / 120 = 3, which is the right half of caption 1. A point outside
-		/// the row gives -10, which stays negative after both "/ 2" and "(n + 1) / 2".
+		/// the row gives -10, which stays negative after both "/ 2" and "(n + 1) / 2". A hit gets
+		/// two half-slots for each of the scrolled captions that are out of view.
 		/// </summary>
-		private int GetCaptionPosition(Point location, Point point)
+		private int GetCaptionPosition(Point location, Point point, int scrolled)
 		{
 			int result = -10;
 			Point location2 = location;
 			Rectangle rectTitle = new Rectangle(location2.X, location2.Y, TableRectangle.Right - location2.X, Grid.RowHeight);
 			if (rectTitle.Contains(point))
 			{
-				result = (point.X - location2.X) * 2 / FieldCaptionWidth;
+				result = (point.X - location2.X) * 2 / FieldCaptionWidth + scrolled * 2;
 			}
 			return result;
 		}
 
 		/// <summary>
-		/// Adds two half-slots for each caption scrolled out of view to a hit, so the result
-		/// indexes into the whole xCaptions list and not only the visible part. A miss stays -10.
+		/// Adds two half-slots for each caption scrolled out of view, so the result indexes into
+		/// the whole xCaptions list and not only the visible part.
 		/// </summary>
 		private int GetXDimensionPosition(Point point)
 		{
-			int result = GetCaptionPosition(XCaptionsLocation, point);
-			return result < 0 ? result : result + xCaptionshScrollBar.Value * 2;
+			return GetCaptionPosition(XCaptionsLocation, point, xCaptionshScrollBar.Value);
 		}
 
 		/// <summary>
@@ -1190,8 +1190,7 @@ namespace JalveVex.Olap.Windows.Forms
 
 		private int GetOtherPosition(Point point)
 		{
-			int result = GetCaptionPosition(OtherCaptionsLocation, point);
-			return result < 0 ? result : result + otherhCaptionsScrollBar.Value * 2;
+			return GetCaptionPosition(OtherCaptionsLocation, point, otherhCaptionsScrollBar.Value);
 		}
 
 		/// <summary>
